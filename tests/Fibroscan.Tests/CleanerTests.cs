@@ -167,11 +167,15 @@ namespace Fibroscan.Tests
             }
         }
 
+        /// <summary>
+        /// Leaves exactly one row in each table.
+        /// </summary>
         private static void InsertRows()
         {
             foreach (string table in Tables)
             {
-                ExecuteSql(string.Format("INSERT IGNORE INTO {0} (id) VALUES (@id)", table), 1);
+                ExecuteSql(string.Format("DELETE FROM {0}", table));
+                ExecuteSql(string.Format("INSERT INTO {0} (id) VALUES (@id)", table), 1);
             }
         }
 

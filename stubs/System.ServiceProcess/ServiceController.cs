@@ -11,12 +11,10 @@ namespace System.ServiceProcess
     public class ServiceController
     {
         private readonly string _serviceName;
-        private readonly ServiceControllerStatus _status;
 
-        private ServiceController(string serviceName, ServiceControllerStatus status)
+        private ServiceController(string serviceName)
         {
             _serviceName = serviceName;
-            _status = status;
         }
 
         public string ServiceName
@@ -24,9 +22,12 @@ namespace System.ServiceProcess
             get { return _serviceName; }
         }
 
+        /// <summary>
+        /// Every service that GetServices lists is running.
+        /// </summary>
         public ServiceControllerStatus Status
         {
-            get { return _status; }
+            get { return ServiceControllerStatus.Running; }
         }
 
         /// <summary>
@@ -39,7 +40,7 @@ namespace System.ServiceProcess
             var services = new ServiceController[serviceNames.Length];
             for (int i = 0; i < serviceNames.Length; i++)
             {
-                services[i] = new ServiceController(serviceNames[i], ServiceControllerStatus.Running);
+                services[i] = new ServiceController(serviceNames[i]);
             }
             return services;
         }

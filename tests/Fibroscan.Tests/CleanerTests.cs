@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using FibroscanCleaner.Utils;
 using Microsoft.Win32;
 using MySql.Data.MySqlClient;
@@ -21,6 +22,7 @@ namespace Fibroscan.Tests
 
         private readonly string _root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly List<string> _events = new List<string>();
+        private readonly string _logFile;
 
         public CleanerTests()
         {
@@ -30,7 +32,8 @@ namespace Fibroscan.Tests
                 File.WriteAllText(Path.Combine(_root, name, "file.dat"), name);
                 SetRegistryValue(name, Path.Combine(_root, name));
             }
-            SetRegistryValue("FibroscanLogFilePath", Path.Combine(_root, "cleaner.log"));
+            _logFile = Path.Combine(_root, "cleaner.log");
+            SetRegistryValue("FibroscanLogFilePath", _logFile);
             Environment.SetEnvironmentVariable("RUNNING_SERVICES", "Spooler;MySQL");
         }
 
@@ -87,7 +90,7 @@ namespace Fibroscan.Tests
             cleaner.CleanFolderContent(null);
             cleaner.CleanUp();
 
-            string[] lines = File.ReadAllLines(Path.Combine(_root, "cleaner.log"));
+            string[] lines = File.ReadAllLines(_logFile);
             int secondStart = Array.LastIndexOf(lines, string.Empty);
             Assert.Equal(string.Empty, lines[0]);
             Assert.Matches(LogLine + "NFO\tClean Up start$", lines[1]);
@@ -107,7 +110,7 @@ namespace Fibroscan.Tests
 
             Assert.Equal(new[] { "100 Clean database completed" }, _events);
             Assert.All(Tables, table => Assert.Equal(0, CountRows(table)));
-            Assert.Matches(LogLine + "NFO\tClean database completed", File.ReadAllText(Path.Combine(_root, "cleaner.log")));
+            Assert.Matches(LogLine + "NFO\tClean database completed", File.ReadAllText(_logFile));
         }
 
         [Fact]
@@ -126,7 +129,7 @@ namespace Fibroscan.Tests
 
             Assert.Equal(new[] { "100 Clean database completed" }, _events);
             Assert.Equal(1, CountRows("accounts"));
-            Assert.All(new[] { "attendingpushfile", "exam", "measurement", "patient", "scheduledexam" }, table => Assert.Equal(0, CountRows(table)));
+            Assert.All(Tables.Where(table => table != "accounts"), table => Assert.Equal(0, CountRows(table)));
         }
 
         [Fact]
@@ -148,7 +151,7 @@ namespace Fibroscan.Tests
             this.CreateCleaner(path => true, true).CleanDataBase();
 
             Assert.Equal(new[] { "100 Error during database clean up" }, _events);
-            string log = File.ReadAllText(Path.Combine(_root, "cleaner.log"));
+            string log = File.ReadAllText(_logFile);
             Assert.Matches(LogLine + "ERR\tError during database clean up" + Environment.NewLine + "System.NullReferenceException", log);
         }
 

@@ -58,13 +58,12 @@ namespace FibroscanCleaner.Utils
         /// </summary>
         private Cleaner()
         {
-            var foldertoDeletes = new List<string>();
-
-            foldertoDeletes.Add(RegistryKeyManager.FolderDataPath);
-            foldertoDeletes.Add(RegistryKeyManager.ImportErrosPath);
-            foldertoDeletes.Add(RegistryKeyManager.TempPushPath);
-
-            _foldertoDeletes = foldertoDeletes;
+            _foldertoDeletes = new List<string>
+            {
+                RegistryKeyManager.FolderDataPath,
+                RegistryKeyManager.ImportErrosPath,
+                RegistryKeyManager.TempPushPath
+            };
         }
 
         public Cleaner(Predicate<string> canDelete):this(canDelete, true)

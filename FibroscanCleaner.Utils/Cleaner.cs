@@ -152,9 +152,9 @@ namespace FibroscanCleaner.Utils
                 }
                 this.LoadDataBaseCleaner();
                 _dataBaseCleaner.CleanDataBase();
-                string message2 = "Clean database completed";
-                this.NotifyCleanerProgressionChanged(100, message2);
-                this.WriteLogInfo(message2);
+                string completedMessage = "Clean database completed";
+                this.NotifyCleanerProgressionChanged(100, completedMessage);
+                this.WriteLogInfo(completedMessage);
             }
             catch (Exception ex)
             {
@@ -188,15 +188,15 @@ namespace FibroscanCleaner.Utils
                     if (_canDelete(path))
                     {
                         CleanFolderContent(path);
-                        string message2 = string.Format("Clean folder {0} completed", path);
-                        this.NotifyCleanerProgressionChanged(progression, message2);
-                        this.WriteLogInfo(message2);
+                        string completedMessage = string.Format("Clean folder {0} completed", path);
+                        this.NotifyCleanerProgressionChanged(progression, completedMessage);
+                        this.WriteLogInfo(completedMessage);
                     }
                     else
                     {
-                    string message2 = string.Format("Clean folder {0} aborted", path);
-                    this.NotifyCleanerProgressionChanged(progression, message2);
-                    this.WriteLogInfo(message2);
+                    string abortedMessage = string.Format("Clean folder {0} aborted", path);
+                    this.NotifyCleanerProgressionChanged(progression, abortedMessage);
+                    this.WriteLogInfo(abortedMessage);
                     }
                 }
             }
